@@ -1,9 +1,7 @@
-using MyClassLibrary.Data;
 using SimpleFxInformation.VIEWMODEL;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using SimpleFxInformation.Common;
 
 namespace SimpleFxInformation.VIEW
 {
