@@ -47,7 +47,7 @@ namespace SimpleFxInformation.VIEW
             DataContext = mViewModel;
 
             // データ列に通貨取引集合を設定する    
-            this.DgFxInformation.ItemsSource = mViewModel.CurrencyTradeList;
+            this.DgFxInformation.SetBinding(DataGrid.ItemsSourceProperty, nameof(mViewModel.CurrencyTradeList));
         }
 
         #endregion
