@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Linq;
 
 namespace SimpleFxInformation.MODEL
 {
@@ -89,7 +91,7 @@ namespace SimpleFxInformation.MODEL
                 {
                     // YYYY/MM/DD形式と整合性チェック
                     DateTime wkDateTime = new DateTime();
-                    bool wkresult = DateTime.TryParse(value,out wkDateTime);
+                    bool wkresult = DateTime.TryParseExact(value, "yyyy/MM/dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out wkDateTime);
                     if (!wkresult)
                     {
                         this.AddError(nameof(this.TradingDay), Properties.Resources.MSG_ERR_NOT_DATE);
@@ -213,13 +215,16 @@ namespace SimpleFxInformation.MODEL
         public void CommonInputCheck()
         {
             // エラー情報を一旦クリア
-            this.ResetError(nameof(this.CurrencyPair));
-            // All field errors are cleared, then empty fields are reassigned so that their setters
-            // add the "no input" error again.
-            this.ResetError(nameof(this.TradingDay));
-            this.ResetError(nameof(this.HighBidOfDay));
-            this.ResetError(nameof(this.LowBidOfDay));
-            this.ResetError(nameof(this.EndBidOfDay));
+            // Only the errors that Analyze put on the prices are cleared, to be worked out again
+            // below; a field keeps its own input error until that field is set right. Empty fields
+            // are then reassigned so that their setters add the "no input" error.
+            foreach (string wName in new[] { nameof(this.HighBidOfDay), nameof(this.LowBidOfDay), nameof(this.EndBidOfDay) })
+            {
+                if (this.GetErrorsG(wName).Contains(Properties.Resources.MSG_ERR_INCORRECT_DATA))
+                {
+                    this.ResetError(wName);
+                }
+            }
 
             // 未マスク時の設定忘れ対策（明示的な不備に対して実施）
             if (string.IsNullOrEmpty(this.mCurrencyPair))
@@ -246,9 +251,7 @@ namespace SimpleFxInformation.MODEL
                 EndBidOfDay = string.Empty;
             }
 
-            // Errors from a non-numeric or invalid date on another field were cleared above and
-            // are not re-checked, so only empty fields and the range checks in Analyze can block
-            // the analysis.
+            // The analysis runs only once every field is valid.
             if (!HasErrors)
             {
                 // 解析実施

@@ -338,12 +338,12 @@ namespace SimpleFxInformation.VIEWMODEL
         /// <returns></returns>
         public bool Add()
         {
-            // The view model's own errors are checked first, then the access model's; either one
-            // blocks the insert.
+            // The view model's own errors are checked first, then the record's; either one blocks
+            // the insert.
             bool ret = HasErrors;
             if (ret)
             { ret = false; }
-            else if (mModel.HasErrors)
+            else if (mFxData.HasErrors)
             { ret = false; }
             else
             {
@@ -377,7 +377,7 @@ namespace SimpleFxInformation.VIEWMODEL
             bool ret = HasErrors;
             if (ret)
             { ret = false; }
-            else if (mModel.HasErrors)
+            else if (mFxData.HasErrors)
             { ret = false; }
             else
             {
