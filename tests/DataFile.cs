@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml.Linq;
 using Xunit;
 using SimpleFxInformation.Properties;
+using SimpleFxInformation.VIEWMODEL;
 
 namespace Tests
 {
@@ -23,5 +24,20 @@ namespace Tests
         }
 
         public static XElement Load() => XElement.Load(FilePath);
+
+        public static XElement Record(string pair, string day) =>
+            Load().Element("PAIR_" + pair)?.Element("DAY_" + day.Replace("/", "X"));
+
+        /// <summary>Types a record into a new analysis screen, as a user would.</summary>
+        internal static ViewModelOfDailyRateAnalyze Enter(string pair, string day, string high, string low, string close)
+        {
+            var vm = new ViewModelOfDailyRateAnalyze();
+            vm.CurrencyPair = pair;
+            vm.TradingDate = day;
+            vm.HighBidOfDay = high;
+            vm.LowBidOfDay = low;
+            vm.EndBidOfDay = close;
+            return vm;
+        }
     }
 }

@@ -1,5 +1,3 @@
-using System.Linq;
-using System.Xml.Linq;
 using Xunit;
 using SimpleFxInformation.Properties;
 using SimpleFxInformation.VIEWMODEL;
@@ -11,21 +9,10 @@ namespace Tests
     {
         public RateAnalyzeTests() => DataFile.Clean();
 
-        private static ViewModelOfDailyRateAnalyze Enter(string pair, string day, string high, string low, string close)
-        {
-            var vm = new ViewModelOfDailyRateAnalyze();
-            vm.CurrencyPair = pair;
-            vm.TradingDate = day;
-            vm.HighBidOfDay = high;
-            vm.LowBidOfDay = low;
-            vm.EndBidOfDay = close;
-            return vm;
-        }
-
         [Fact]
         public void LevelsAreComputedAndTheRecordIsAdded()
         {
-            var vm = Enter("USDJPY", "2020/01/02", "110", "100", "106");
+            var vm = DataFile.Enter("USDJPY", "2020/01/02", "110", "100", "106");
 
             Assert.False(vm.HasErrors);
             Assert.Equal("105.333", vm.PointOfVallance);
@@ -47,9 +34,6 @@ namespace Tests
             Assert.Equal("106", row.EndBidOfDay);
         }
 
-        private static XElement Record(string pair, string day) =>
-            DataFile.Load().Element("PAIR_" + pair)?.Element("DAY_" + day.Replace("/", "X"));
-
         private static ViewModelOfDailyRateAnalyze Pick(string pair, string day)
         {
             var vm = new ViewModelOfDailyRateAnalyze();
@@ -61,8 +45,8 @@ namespace Tests
         [Fact]
         public void RecordsAreLoadedUpdatedAndDeleted()
         {
-            Assert.True(Enter("USDJPY", "2020/01/02", "110", "100", "106").Add());
-            Assert.True(Enter("EURJPY", "2020/01/03", "121", "119", "120").Add());
+            Assert.True(DataFile.Enter("USDJPY", "2020/01/02", "110", "100", "106").Add());
+            Assert.True(DataFile.Enter("EURJPY", "2020/01/03", "121", "119", "120").Add());
 
             var vm = Pick("USDJPY", "2020/01/02");
             Assert.Equal("110", vm.HighBidOfDay);
@@ -71,10 +55,10 @@ namespace Tests
             Assert.Equal("105.333", vm.PointOfVallance);
             vm.EndBidOfDay = "108";
             Assert.True(vm.Update());
-            Assert.Equal("108", Record("USDJPY", "2020/01/02").Element("END_BID").Value);
+            Assert.Equal("108", DataFile.Record("USDJPY", "2020/01/02").Element("END_BID").Value);
 
             Assert.True(Pick("EURJPY", "2020/01/03").Delete());
-            Assert.Null(Record("EURJPY", "2020/01/03"));
+            Assert.Null(DataFile.Record("EURJPY", "2020/01/03"));
 
             string before = DataFile.Load().ToString();
             Assert.False(Pick("USDJPY", "2020/01/02").Add());
@@ -84,7 +68,7 @@ namespace Tests
         [Fact]
         public void PriceFormatErrorStaysUntilThatPriceIsSetRight()
         {
-            var vm = Enter("USDJPY", "2020/01/02", "abc", "100", "106");
+            var vm = DataFile.Enter("USDJPY", "2020/01/02", "abc", "100", "106");
             Assert.Contains(Resources.MSG_ERR_NOT_NUMERIC, vm.GetErrorsG("HighBidOfDay"));
             Assert.Equal(string.Empty, vm.PointOfVallance);
             Assert.False(vm.Add());
@@ -100,7 +84,7 @@ namespace Tests
             Assert.True(info.ExistError());
 
             // Errors from out-of-order prices mark both prices; mending one clears both.
-            vm = Enter("USDJPY", "2020/01/03", "110", "100", "111");
+            vm = DataFile.Enter("USDJPY", "2020/01/03", "110", "100", "111");
             Assert.Contains(Resources.MSG_ERR_INCORRECT_DATA, vm.GetErrorsG("HighBidOfDay"));
             vm.HighBidOfDay = "112";
             Assert.False(vm.HasErrors);
@@ -111,7 +95,7 @@ namespace Tests
         {
             foreach (string day in new[] { "2020-1-2", "2020-01-02" })
             {
-                var vm = Enter("USDJPY", day, "110", "100", "106");
+                var vm = DataFile.Enter("USDJPY", day, "110", "100", "106");
                 Assert.Contains(Resources.MSG_ERR_NOT_DATE, vm.GetErrorsG("TradingDate"));
                 Assert.False(vm.Add());
             }

@@ -297,12 +297,13 @@ namespace MyClassLibrary.XML
                 // 最下層の場合取得を行う
                 XElement child = data;
                 int level = 0;
-                // Depth 0 or 1 is reported as a record. Anything deeper is searched further down.
+                // Depth 1 is reported as a record, and anything deeper is searched further down. An
+                // element with no children, such as a key emptied by Delete, is no record.
                 if (GetElement(child, level) > 1)
                 {
                     result = GetChildElement(child, ref keylist, ref datalist);
                 }
-                else
+                else if (child.HasElements)
                 {
                     DataContainer val = new DataContainer();
                     List<string[]> date = new List<string[]>();

@@ -62,9 +62,10 @@ namespace SimpleFxInformation.MODEL
             List<DataContainer> selectlist = new List<DataContainer>();
 
             // SelectでXMLファイルから抽出
-            isSucccess = this.mXml.GetAll(ref lstkeywords, ref selectlist);
-            // On a read failure CurrencyRateList keeps its earlier value, which may still be null
-            // on a first call.
+            // GetAll answers false only when the file holds no record, which gives an empty list; a
+            // real failure throws.
+            this.mXml.GetAll(ref lstkeywords, ref selectlist);
+            isSucccess = true;
             if (isSucccess)
             {
                 // 画面表示用データ
