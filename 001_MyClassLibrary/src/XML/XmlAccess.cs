@@ -327,9 +327,8 @@ namespace MyClassLibrary.XML
                     return true;
                 }
 
-                // An empty root is not written, so deleting every group leaves the previous file
-                // contents on disk.
-                if (mXElement == null || mXElement.HasElements == false)
+                // An empty root is written too, so deleting every group empties the file.
+                if (mXElement == null)
                 {
                     return true;
                 }

@@ -313,7 +313,9 @@ namespace MyClassLibrary.XML
                 }
 
                 // ROOTXELEMENTと連結
-                if (xKeyCheck == null || !xKeyCheck.HasElements)
+                // An existing first element was changed inside the working copy, which then
+                // replaces the tree; only a new first element is appended to the tree.
+                if (xKeyCheck == null || !xKeyCheck.HasElements || xKeyCheck.Parent != null)
                 {
                     mXElement = xElementCurrent;
                 }
@@ -366,33 +368,27 @@ namespace MyClassLibrary.XML
                     {
                         xE = new XElement(alKey[iIndex].ToString());
                         xL.Add(xE);
+                    }
 
-                        // This test uses iCnt, the starting index, not iIndex.
-                        if (iCnt == alKey.Count - 1)
+                    if (iIndex == alKey.Count - 1)
+                    {
+                        // 最終キーまで探索
+                        foreach (object oValue in alData)
                         {
-                            // 最終キーまで探索
-                            foreach (object oValue in alData)
+                            string[] sKeyValue = (string[])oValue;
+                            if (sKeyValue != null && 2 == sKeyValue.Length)
                             {
-                                string[] sKeyValue = (string[])oValue;
-                                if (sKeyValue != null && 2 == sKeyValue.Length)
-                                {
-                                    xE.Add(new XElement(sKeyValue[0], new XText(sKeyValue[1])));
-                                }
-                            }
-
-                            break;
-                        }
-                        else
-                        {
-                            // Recursion continues the path under the element just created,
-                            // starting at the next key.
-                            AddPoint(alKey, alData, iIndex + 1, xE);
-
-                            if (iIndex + 1 == alKey.Count - 1)
-                            {
-                                break;
+                                xE.Add(new XElement(sKeyValue[0], new XText(sKeyValue[1])));
                             }
                         }
+
+                        break;
+                    }
+                    else
+                    {
+                        // The path goes on under this element, existing or just created, with the
+                        // next key.
+                        xL = xE;
                     }
                 }
             }
@@ -586,26 +582,21 @@ namespace MyClassLibrary.XML
         /// <param name="alKeep">KEEPER</param>
         private void GetKeyAndData(XElement xTirget, ref ArrayList alResult, ref ArrayList alEdit, ref ArrayList alKeep)
         {
-            // ref is needed because alEdit and alKeep are reassigned below, and the caller's loop
-            // must see the new lists.
+            // alKeep holds the path of the current element: a level is added on entering an
+            // element with children and taken off on leaving it. ref is needed because alEdit is
+            // reassigned below.
             try
             {
                 if (xTirget.Elements().Any())
                 {
-                    // When the previous row minus its name/value pair has the same length as
-                    // alKeep, the path is rebuilt from this element.
-                    if (alEdit.Count - 2 == alKeep.Count)
-                    {
-                        // KEEPクリア
-                        alKeep = new ArrayList();
-                    }
-
                     alKeep.Add(xTirget.Name.ToString());
 
                     foreach (XElement x in xTirget.Elements())
                     {
                         GetKeyAndData(x, ref alResult, ref alEdit, ref alKeep);
                     }
+
+                    alKeep.RemoveAt(alKeep.Count - 1);
                 }
                 else
                 {
@@ -644,15 +635,7 @@ namespace MyClassLibrary.XML
                         else
                         {
                             // EDITS中のALKEEP作成
-                            if (alKeep.Count == 1)
-                            {
-                                alEdit.RemoveAt(alEdit.Count - 1);
-                                alEdit.Add(alKeep[0].ToString());
-                            }
-                            else
-                            {
-                                alEdit = new ArrayList(alKeep);
-                            }
+                            alEdit = new ArrayList(alKeep);
                         }
                     }
 

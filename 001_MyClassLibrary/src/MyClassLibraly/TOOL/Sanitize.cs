@@ -25,23 +25,26 @@ namespace MyClassLibraly.TOOL
             {
                 wResult = new StringBuilder();
 
-                foreach (char w in s)
+                for (int i = 0; i < s.Length; i++)
                 {
+                    // A surrogate pair is read as one character, so that the 0x10000-0x10FFFF test
+                    // keeps it whole; a lone surrogate unit (0xD800-0xDFFF) matches no range and
+                    // is dropped.
+                    int w = char.IsSurrogatePair(s, i) ? char.ConvertToUtf32(s, i) : s[i];
+                    if (w > 0xFFFF) i++;
+
                     switch ((int)w)
                     {
                         case 0x09:  // Horizontal Tab
                         case 0x0A:  // Line Feed 
                         case 0x0D:  // Carriage Return
-                            wResult.Append(w);
+                            wResult.Append(char.ConvertFromUtf32(w));
                             break;
                         default:
-                            // A C# char is one UTF-16 unit, so the 0x10000-0x10FFFF test never
-                            // matches and surrogate units (0xD800-0xDFFF) are dropped, removing
-                            // characters outside the basic plane.
                             if ((0x20 <= w && w <= 0xD7FF) ||
                                 (0xE000 <= w && w <= 0xFFFD) ||
                                 (0x10000 <= w && w <= 0x10FFFF))
-                                wResult.Append(w);
+                                wResult.Append(char.ConvertFromUtf32(w));
                             break;
                     }
                 }
