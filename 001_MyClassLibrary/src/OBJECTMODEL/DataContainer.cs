@@ -93,10 +93,10 @@ namespace MyClassLibrary.OBJECTMODEL {
             data.Parent = this;
 
             // The first child creates the collection. Each later child is linked after the current
-            // last child through Before and Next.
+            // last child through Before and Next; a collection emptied by Remove has none.
             if (mChild == null) {
                 mChild = new ObservableCollection<DataContainer>();
-            } else {
+            } else if (mChild.Count > 0) {
                 data.Before = Child[Child.Count - 1];
                 Child[Child.Count - 1].Next = data;
             }
@@ -138,7 +138,7 @@ namespace MyClassLibrary.OBJECTMODEL {
 
             if (retbool) {
                 // The neighbours are joined around data before the removal, so the Before/Next
-                // chain skips it.
+                // chain skips it, and data keeps no link into the chain.
                 if (data.Before == null) {
                     if (data.Next != null) {
                         data.Next.Before = null;
@@ -151,6 +151,9 @@ namespace MyClassLibrary.OBJECTMODEL {
                         data.Next.Before = data.Before;
                     }
                 }
+
+                data.Before = null;
+                data.Next = null;
 
                 int childcount = Child.Count;
 
@@ -187,18 +190,18 @@ namespace MyClassLibrary.OBJECTMODEL {
                 return retbool;
             }
 
-            if (data.Before == null) {
-                if (data.Next != null) {
-                    data.Next.Before = null;
-                }
-            } else {
-                if (data == Next) {
-                    if (data.Next != null) {
-                        Next = data.Next;
-                    } else {
-                        Next = null;
-                    }
-                }
+            // data also leaves its old chain: its neighbours are joined around it, and the children
+            // left in its old parent's list are renumbered.
+            if (data.Before != null) {
+                data.Before.Next = data.Next;
+            }
+
+            if (data.Next != null) {
+                data.Next.Before = data.Before;
+            }
+
+            for (int i = 0; i < data.Parent.Child.Count; i++) {
+                data.Parent.Child[i].ChildNumber = i + 1;
             }
 
             // The links are reset, then data is placed directly before this node under this node's
@@ -269,6 +272,10 @@ namespace MyClassLibrary.OBJECTMODEL {
         /// <param name="disposing">trueならマネージド＆アンマネージド、falseならアンマネージド</param>
 		protected virtual void Dispose(bool disposing) {
 			if (!disposedValue) {
+                // Set first, so that the neighbours and the parent, which link back to this node,
+                // stop here.
+                disposedValue = true;
+
 				if (disposing) {
                 }
 
@@ -289,8 +296,6 @@ namespace MyClassLibrary.OBJECTMODEL {
                 if (mParent != null) {
                     mParent.Dispose();
                 }
-
-                disposedValue = true;
             }
         }
 
