@@ -39,7 +39,7 @@ namespace MyClassLibrary.TOOL {
                         // Each row is walked only to the width of row 0. CreateContainer keeps all
                         // rows the same width, and this loop relies on that.
                         for (int j = 0; j < mData[0].Count; j++) {
-                            Cell tmpcell = new Cell(mData[i][j].TextOfCell, mData[i][j].BackGroundOfCell, mData[i][j].FontSizeOfCell);
+                            Cell tmpcell = new Cell(new System.Text.StringBuilder(mData[i][j].TextOfCell.ToString()), mData[i][j].BackGroundOfCell, mData[i][j].FontSizeOfCell);
 
                             tmpcellrow.Add(tmpcell);
                         }
@@ -220,7 +220,7 @@ namespace MyClassLibrary.TOOL {
                 }
 
                 SaveFileDialog sfd = new SaveFileDialog() {
-                    Title = Properties.Resource.DEFAULT_NAME,
+                    Title = Properties.Resource.DIALOG_TITLE,
                     InitialDirectory = folderpath,
                     CreatePrompt = true,
                     FileName = filen,
@@ -233,6 +233,18 @@ namespace MyClassLibrary.TOOL {
                 var result = sfd.ShowDialog();
 
                 if (result == true) {
+                    // セルの内容をExcel出力クラスへ渡し、選択されたファイルへ書き出す
+                    using (XML.XmlExcelAccess excel = new XML.XmlExcelAccess()) {
+                        excel.CreateContainer(mData.Count, mData[0].Count);
+
+                        for (int i = 0; i < mData.Count; i++) {
+                            for (int j = 0; j < mData[0].Count; j++) {
+                                excel.SetExcelCellData(i, j, mData[i][j].TextOfCell.ToString(), mData[i][j].BackGroundOfCell, mData[i][j].FontSizeOfCell);
+                            }
+                        }
+
+                        excel.WriteExcelFile(System.IO.Path.GetDirectoryName(sfd.FileName), System.IO.Path.GetFileName(sfd.FileName), null);
+                    }
                 }
             } catch {
                 throw;

@@ -428,11 +428,13 @@ namespace MyClassLibrary.XML
                             int backcolorIndex = linecnt % 2;
 
                             // The count taken before the append is the index this format will have
-                            // in CellFormats, and StyleIndex below reuses that value. The default
-                            // format at index 0 means the first cell gets index 1.
+                            // in CellFormats, and the cell's StyleIndex below is that value. The
+                            // default format at index 0 means the first cell gets index 1. FormatId
+                            // points into CellStyleFormats, which holds one entry.
+                            uint styleIndex = (uint)wbStylesPart.Stylesheet.CellFormats.Count();
                             CellFormat header1 = new CellFormat()
                             {
-                                FormatId = (UInt32Value)(uint)wbStylesPart.Stylesheet.CellFormats.Count(),
+                                FormatId = 0,
                                 FontId = (UInt32Value)((uint)wbStylesPart.Stylesheet.Fonts.Count - 1),
                                 ApplyFont = DocumentFormat.OpenXml.BooleanValue.FromBoolean(true),
                                 BorderId = 1,
@@ -444,7 +446,7 @@ namespace MyClassLibrary.XML
                             wbStylesPart.Stylesheet.CellFormats.Count = (UInt32Value)
                                 (UInt32)wbStylesPart.Stylesheet.CellFormats.Count();
 
-                            currentCell.StyleIndex = UInt32Value.FromUInt32((uint)header1.FormatId.Value);
+                            currentCell.StyleIndex = UInt32Value.FromUInt32(styleIndex);
                         }
 
                         // スタイルシートを出力する
@@ -492,11 +494,13 @@ namespace MyClassLibrary.XML
                 Cell refCell = null;
                 foreach (Cell cell in row.Elements<Cell>())
                 {
-                    // The new cell goes before the first cell whose reference compares greater as
-                    // case-insensitive text. When none does, refCell stays null and InsertBefore
-                    // places the new cell after the existing ones.
-                    if (string.Compare(cell.CellReference.Value,
-                        cellReference, true, CultureInfo.CurrentCulture) > 0)
+                    // The new cell goes before the first cell that stands after it in column order:
+                    // in one row a longer reference has a later column ("AA1" after "Z1"), and an
+                    // equally long one compares as ordinal text. When none does, refCell stays null
+                    // and InsertBefore places the new cell after the existing ones.
+                    if (cell.CellReference.Value.Length > cellReference.Length ||
+                        (cell.CellReference.Value.Length == cellReference.Length &&
+                         string.CompareOrdinal(cell.CellReference.Value, cellReference) > 0))
                     {
                         refCell = cell;
                         break;
