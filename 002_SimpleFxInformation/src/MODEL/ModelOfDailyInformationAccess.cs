@@ -66,27 +66,24 @@ namespace SimpleFxInformation.MODEL
             // real failure throws.
             this.mXml.GetAll(ref lstkeywords, ref selectlist);
             isSucccess = true;
-            if (isSucccess)
+            // 画面表示用データ
+            this.CurrencyRateList = new ObservableCollection<ModelOfDailyInformation>();
+
+            // XML->Modelに変換して画面表示用データに設定リストに追加
+            foreach (DataContainer rowdata in selectlist)
             {
-                // 画面表示用データ
-                this.CurrencyRateList = new ObservableCollection<ModelOfDailyInformation>();
-
-                // XML->Modelに変換して画面表示用データに設定リストに追加
-                foreach (DataContainer rowdata in selectlist)
+                // A record whose value list is not three entries still comes back as a model,
+                // with empty prices, so it is added to the list rather than ending the loop.
+                ModelOfDailyInformation model = EditDailyInformation(rowdata);
+                // The loop stops at the first null, so records after it are left out while the
+                // method still returns true.
+                if (model == null)
                 {
-                    // A record whose value list is not three entries still comes back as a model,
-                    // with empty prices, so it is added to the list rather than ending the loop.
-                    ModelOfDailyInformation model = EditDailyInformation(rowdata);
-                    // The loop stops at the first null, so records after it are left out while the
-                    // method still returns true.
-                    if (model == null)
-                    {
-                        // なにかエラーなので中断
-                        break;
-                    }
-
-                    this.CurrencyRateList.Add(model);
+                    // なにかエラーなので中断
+                    break;
                 }
+
+                this.CurrencyRateList.Add(model);
             }
             return isSucccess;
         }
