@@ -600,44 +600,9 @@ namespace MyClassLibrary.XML
                 }
                 else
                 {
-                    // The first leaf copies the whole ancestor path.
-                    if (alEdit.Count == 0)
-                    {
-                        foreach (object oValue in alKeep)
-                        {
-                            alEdit.Add(oValue);
-                        }
-                    }
-                    else
-                    {
-                        // The previous row is already in alResult, so it is cloned here to keep
-                        // that row unchanged.
-                        ArrayList alClone = new ArrayList(alEdit);
-                        alEdit = alClone;
-
-                        // VALUEを除いた後半２件を除去
-                        alEdit.RemoveRange(alEdit.Count - 2, 2);
-
-                        // カウンタが同じかヲチェック
-                        if (alEdit.Count == alKeep.Count)
-                        {
-                            // 値の比較
-                            for (int i = 0; i < alEdit.Count; i++)
-                            {
-                                // 値が一致しなかった場合
-                                if (alEdit[i].ToString() != alKeep[i].ToString())
-                                {
-                                    alEdit = new ArrayList(alKeep);
-                                    break;
-                                }
-                            }
-                        }
-                        else
-                        {
-                            // EDITS中のALKEEP作成
-                            alEdit = new ArrayList(alKeep);
-                        }
-                    }
+                    // Each row starts as a new copy of the ancestor path, so the rows already in
+                    // alResult stay unchanged.
+                    alEdit = new ArrayList(alKeep);
 
                     // The leaf name and value always close the row, so every row ends with exactly
                     // two entries after the path.
