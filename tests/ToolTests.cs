@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 using MyClassLibrary.TOOL;
@@ -36,6 +37,10 @@ namespace Tests
             Assert.Contains(new object[] { "Text", "text" }, all);
             Assert.Contains(new object[] { "Number", 7 }, all);
 
+            // An indexer has no single value, so none is read for it, even from an empty list.
+            var list = ClassProperty.GetAllProperty(new List<int>()).Cast<ArrayList>().Select(r => r.ToArray()).ToList();
+            Assert.Contains(new object[] { "Item", null }, list);
+            Assert.Contains(new object[] { "Count", 0 }, list);
             Assert.Throws<Exception>(() => ClassProperty.GetAllProperty(null));
         }
     }

@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Xunit;
+using MyClassLibrary.OBJECTMODEL;
 using MyClassLibrary.XML;
 
 namespace Tests
@@ -96,6 +98,55 @@ namespace Tests
 
             xml = OpenFile("<A><v>1</v><B><x>2</x></B><u>3</u></A>");
             Assert.Equal("A,v,1;A,B,x,2;A,u,3", Text(xml.GetAll()));
+        }
+
+        [Fact]
+        public void GetFindsThePathUnderEitherSiblingOfOneName()
+        {
+            var xml = OpenFile("<A><B><C><x>1</x></C></B><B><D><z>3</z></D></B></A>");
+            Assert.Equal("x,1", Pairs(xml.Get(Key("A", "B", "C"))));
+            Assert.Equal("z,3", Pairs(xml.Get(Key("A", "B", "D"))));
+        }
+    }
+
+    public class XmlMasterAccessTests : IDisposable
+    {
+        private readonly TempFolder mFolder = new TempFolder();
+
+        public void Dispose() => mFolder.Dispose();
+
+        private static List<string> Key(params string[] names) => names.ToList();
+
+        private static DataContainer Record(string ownKey, string value) =>
+            new DataContainer { OwnKey = ownKey, DataName = "caption", DataValue = new List<string[]> { new[] { "price", value } } };
+
+        private XmlMasterAccess Open() => new XmlMasterAccess(mFolder.Path, "\\store.xml");
+
+        [Fact]
+        public void KeyOnlyLastChildMakesNoRecordOfItsParent()
+        {
+            var xml = Open();
+            Assert.True(xml.Add(Key("A", "B", "C"), Record("ID1", "1")));
+            Assert.True(xml.Add(Key("A", "D1", "X"), Record("ID2", "2")));
+            Assert.True(xml.Delete(Key("A", "D1", "X")));
+
+            Assert.Equal(string.Empty, xml.Get(Key("A")).OwnKey);
+            Assert.False(xml.Delete(Key("A")));
+            var keys = new List<List<string>>();
+            var data = new List<DataContainer>();
+            Assert.True(xml.GetAll(ref keys, ref data));
+            Assert.Equal("A/B/C", string.Join(";", keys.Select(k => string.Join("/", k))));
+            Assert.Equal("ID1", Assert.Single(data).OwnKey);
+        }
+
+        [Fact]
+        public void FailedUpdateKeepsTheOldRecord()
+        {
+            var xml = Open();
+            Assert.True(xml.Add(Key("P", "D"), Record("ID1", "1")));
+            Assert.ThrowsAny<Exception>(() => xml.Update(Key("P", "D"), Record("1 bad", "2")));
+            Assert.Equal("ID1", xml.Get(Key("P", "D")).OwnKey);
+            Assert.Equal("ID1", Open().Get(Key("P", "D")).OwnKey);
         }
     }
 

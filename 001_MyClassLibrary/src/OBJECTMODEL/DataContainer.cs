@@ -127,11 +127,13 @@ namespace MyClassLibrary.OBJECTMODEL {
 
             bool retbool = false;
 
-            // Child must be non-null here. Presence is decided by OwnKey, while Child.Remove below
-            // matches the instance itself. True also requires the count to drop by exactly one.
-            foreach (var child in Child) {
+            // Presence is decided by OwnKey, and the listed child with that key is the one removed.
+            // A node with no children removes nothing. True also requires the count to drop by
+            // exactly one.
+            foreach (var child in Child ?? new ObservableCollection<DataContainer>()) {
                 if (child.OwnKey == data.OwnKey) {
                     retbool = true;
+                    data = child;
                     break;
                 }
             }

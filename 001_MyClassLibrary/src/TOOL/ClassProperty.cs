@@ -103,11 +103,9 @@ namespace MyClassLibrary.TOOL
                     else
                     {
                         // インデックスパラメータを持つ場合
-                        object[] obj = new object[info.GetIndexParameters().Length];
-                        // The array starts with every slot null, one slot per index parameter.
-                        info.GetValue(oClass, obj);
+                        // An indexer has no single value without an index, so its value is null.
                         // プロパティ値
-                        arRecords.Add(obj);
+                        arRecords.Add(null);
                     }
 
                     arReturn.Add(arRecords);

@@ -214,9 +214,8 @@ namespace MyClassLibrary.XML
             // 同列の要素が1以上ある場合は値を取得する
             // どれにも当てはまらない場合（ないはず）はそのまま空を返却する
             int level = 0; 
-            // Depth is measured along the last child at each level. A leaf gives 0. An element
-            // whose last child is a leaf gives 1, for example C with children cowenkey0, B1 and
-            // B2.
+            // Depth is the deepest level below the element. A leaf gives 0. An element whose
+            // children are all leaves gives 1, for example C with children cowenkey0, B1 and B2.
             int childlevel = GetElement(parent, level);
             // Only a record node (depth 1) yields data. Key-only and deeper nodes return the empty
             // container.
@@ -254,7 +253,7 @@ namespace MyClassLibrary.XML
                 childlevel++;
                 foreach (XElement data in element.Elements())
                 {
-                    level = GetElement(data, childlevel);
+                    level = Math.Max(level, GetElement(data, childlevel));
                 }
             }
             return level;
@@ -458,14 +457,18 @@ namespace MyClassLibrary.XML
             bool result = false;
             try
             {
-                // Nothing is added if the key is missing or not a record. With rollback set, Add
-                // takes a new backup after the delete, so a failed write restores the post-delete
-                // file.
+                // Nothing is added if the key is missing or not a record. With rollback set, a
+                // failed Add restores the file and the tree from the backup taken by Delete.
                 if (Delete(key, rollback))
-                    result = Add(key, data, rollback);
+                    result = Add(key, data, false);
             }
             catch
             {
+                if (rollback)
+                {
+                    File.Copy(mXmlFile?.ToString() + Properties.Resource.TEMP_SUFFIX, mXmlFile.ToString(), true);
+                    Reload();
+                }
                 throw;
             }
 
@@ -508,6 +511,9 @@ namespace MyClassLibrary.XML
                     // keys remain, even when they are left empty.
                     if (childlevel == 1)
                     {
+                        if (rollback)
+                            File.Copy(mXmlFile.ToString(), mXmlFile?.ToString() + Properties.Resource.TEMP_SUFFIX, true);
+
                         key1.Remove();
 
                         result = Save(rollback);

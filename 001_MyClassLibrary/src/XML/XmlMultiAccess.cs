@@ -140,8 +140,9 @@ namespace MyClassLibrary.XML
             }
             catch (XmlException)
             {
-                // A malformed file gives false instead of an exception. If the load failed,
-                // mXElement keeps whatever value it had before.
+                // A malformed file gives false instead of an exception. Nothing stays loaded, so
+                // Save can't write an earlier tree over the file.
+                mXElement = null;
                 return bReturn;
             }
             catch
@@ -739,7 +740,7 @@ namespace MyClassLibrary.XML
                     if (i < al.Count - 1)
                     {
                         xReturn = FindKey(al, i + 1, xE);
-                        if (xReturn == null)
+                        if (xReturn != null)
                         {
                             break;
                         }
