@@ -316,7 +316,7 @@ namespace SimpleFxInformation.MODEL
                 this.AddError(nameof(this.LowBidOfDay), Properties.Resources.MSG_ERR_INCORRECT_DATA);
                 this.OnPropertyChanged(nameof(this.HighBidOfDay));
                 this.OnPropertyChanged(nameof(this.LowBidOfDay));
-                return ret;
+                return false;
             }
             if (end > high)
             {
@@ -324,7 +324,7 @@ namespace SimpleFxInformation.MODEL
                 this.AddError(nameof(this.EndBidOfDay), Properties.Resources.MSG_ERR_INCORRECT_DATA);
                 this.OnPropertyChanged(nameof(this.HighBidOfDay));
                 this.OnPropertyChanged(nameof(this.EndBidOfDay));
-                return ret;
+                return false;
             }
             if (end < low)
             {
@@ -332,7 +332,7 @@ namespace SimpleFxInformation.MODEL
                 this.AddError(nameof(this.EndBidOfDay), Properties.Resources.MSG_ERR_INCORRECT_DATA);
                 this.OnPropertyChanged(nameof(this.LowBidOfDay));
                 this.OnPropertyChanged(nameof(this.EndBidOfDay));
-                return ret;
+                return false;
             }
 
             // ピボット値算出（中心値）：（高値 + 安値 + 終値）/ 3

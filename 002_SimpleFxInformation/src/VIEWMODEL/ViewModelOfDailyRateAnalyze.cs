@@ -320,11 +320,9 @@ namespace SimpleFxInformation.VIEWMODEL
             bool ret = false;
 
             // The lookup result replaces the current instance, so any edits not yet saved are
-            // dropped once a record is found.
+            // dropped. With no stored record it holds only the pair and the day.
             mFxData = mModel.GetData(mFxData.CurrencyPair, mFxData.TradingDay);
 
-            // If no record matches, mFxData is left null and every getter that reads it will throw
-            // until it is reassigned.
             if (mFxData != null)
             {
                 ret = true;
