@@ -213,16 +213,15 @@ namespace MyClassLibrary.XML
             // キー分XElement値を取得したら下位キーの取得を行い、XElementの要素数を取得する
             // 同列の要素が1以上ある場合は値を取得する
             // どれにも当てはまらない場合（ないはず）はそのまま空を返却する
-            int level = 0; 
             // Depth is the deepest level below the element. A leaf gives 0. An element whose
             // children are all leaves gives 1, for example C with children cowenkey0, B1 and B2.
-            int childlevel = GetElement(parent, level);
+            int childlevel = GetElement(parent, 0);
             // Only a record node (depth 1) yields data. Key-only and deeper nodes return the empty
             // container.
             if (childlevel == 1)
             {
-                List<string[]> date = new List<string[]>();
-                value.DataValue = date;
+                List<string[]> values = new List<string[]>();
+                value.DataValue = values;
                 int cnt = 0;
                 foreach (XElement data in parent.Elements())
                 {
@@ -237,7 +236,7 @@ namespace MyClassLibrary.XML
                     else
                     {
                         string[] datas = { data.Name.ToString(), data.Value };
-                        date.Add(datas);
+                        values.Add(datas);
                     }
                 }
             }
@@ -294,19 +293,17 @@ namespace MyClassLibrary.XML
             foreach (XElement data in element.Elements())
             {
                 // 最下層の場合取得を行う
-                XElement child = data;
-                int level = 0;
                 // Depth 1 is reported as a record, and anything deeper is searched further down. An
                 // element with no children, such as a key emptied by Delete, is no record.
-                if (GetElement(child, level) > 1)
+                if (GetElement(data, 0) > 1)
                 {
-                    result = GetChildElement(child, ref keylist, ref datalist);
+                    result = GetChildElement(data, ref keylist, ref datalist);
                 }
-                else if (child.HasElements)
+                else if (data.HasElements)
                 {
                     DataContainer val = new DataContainer();
-                    List<string[]> date = new List<string[]>();
-                    val.DataValue = date;
+                    List<string[]> values = new List<string[]>();
+                    val.DataValue = values;
                     int cnt = 0;
                     foreach (XElement dataval in data.Elements())
                     {
@@ -319,7 +316,7 @@ namespace MyClassLibrary.XML
                         else
                         {
                             string[] datas = { dataval.Name.ToString(), dataval.Value };
-                            date.Add(datas);
+                            values.Add(datas);
                         }
                     }
 
@@ -395,8 +392,7 @@ namespace MyClassLibrary.XML
                     cnt++;
                 }
 
-                int level = 0;
-                int chklevel = GetElement(parent, level);
+                int chklevel = GetElement(parent, 0);
                 // データが存在する場合は登録を行わない
                 if (chklevel == 1)
                     return result;
@@ -488,25 +484,24 @@ namespace MyClassLibrary.XML
             {
                 // セットしたキーからXElementを取得する
                 int cnt = 0;
-                XElement key1 = mXElement;
+                XElement parent = mXElement;
                 while (true)
                 {
                     if (cnt >= key.Count)
                         break;
 
-                    XElement child = key1.Element(key[cnt]);
+                    XElement child = parent.Element(key[cnt]);
                     // A missing key returns false without touching the file.
                     if (child == null)
                         return result;
 
-                    key1 = child;
+                    parent = child;
                     cnt++;
                 }
 
-                if (key1.HasElements)
+                if (parent.HasElements)
                 {
-                    int level = 0;
-                    int childlevel = GetElement(key1, level);
+                    int childlevel = GetElement(parent, 0);
                     // Only a record node is removed, together with all its children. Its parent
                     // keys remain, even when they are left empty.
                     if (childlevel == 1)
@@ -514,7 +509,7 @@ namespace MyClassLibrary.XML
                         if (rollback)
                             File.Copy(mXmlFile.ToString(), mXmlFile?.ToString() + Properties.Resource.TEMP_SUFFIX, true);
 
-                        key1.Remove();
+                        parent.Remove();
 
                         result = Save(rollback);
                     }

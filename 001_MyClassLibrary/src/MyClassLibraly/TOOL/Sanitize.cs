@@ -33,7 +33,7 @@ namespace MyClassLibraly.TOOL
                     int w = char.IsSurrogatePair(s, i) ? char.ConvertToUtf32(s, i) : s[i];
                     if (w > 0xFFFF) i++;
 
-                    switch ((int)w)
+                    switch (w)
                     {
                         case 0x09:  // Horizontal Tab
                         case 0x0A:  // Line Feed 
