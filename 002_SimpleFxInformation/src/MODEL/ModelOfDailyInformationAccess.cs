@@ -160,19 +160,18 @@ namespace SimpleFxInformation.MODEL
                     // value and element 0 its tag.
                     if(keyvaluelst.Count() == 3)  // 必須件数3件
                     {
-                        int records = 0;
                         string[] keyvalue;
 
                         // 高値取得
-                        keyvalue = keyvaluelst[records];
+                        keyvalue = keyvaluelst[0];
                         // Each setter validates and, once all fields are valid, runs the pivot
                         // analysis, so loading a row also computes its levels.
                         model.HighBidOfDay  = keyvalue[1];
                         // 安値取得
-                        keyvalue = keyvaluelst[records + 1];
+                        keyvalue = keyvaluelst[1];
                         model.LowBidOfDay   = keyvalue[1];
                         // 終値取得
-                        keyvalue = keyvaluelst[records + 2];
+                        keyvalue = keyvaluelst[2];
                         model.EndBidOfDay   = keyvalue[1];
                     }
                 }

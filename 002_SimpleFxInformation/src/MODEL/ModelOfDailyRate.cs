@@ -391,10 +391,9 @@ namespace SimpleFxInformation.MODEL
             this.MiddleOfS2 = NdS2md.ToString("F3");
 
             // R1・S1算出：ピボット値 × 2 - 安値／高値
-            double vallance = wkPivot;
             // With the example: R1 = 210.667 − 100 = 110.667 and S1 = 210.667 − 110 = 100.667.
-            double NdR1 = (vallance * 2 - low);
-            double NdS1 = (vallance * 2 - high);
+            double NdR1 = (wkPivot * 2 - low);
+            double NdS1 = (wkPivot * 2 - high);
 
             // R2・S2算出
             double NdR2 = (wkPivot - NdS1 + NdR1);

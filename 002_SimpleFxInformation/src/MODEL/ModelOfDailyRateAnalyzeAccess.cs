@@ -94,17 +94,16 @@ namespace SimpleFxInformation.MODEL
                         // written in CreateSaveData.
                         if (keyvaluelst.Count() == 3)  // 必須件数3件
                         {
-                            int records = 0;
                             string[] keyvalue;
 
                             // 高値取得
-                            keyvalue = keyvaluelst[records];
+                            keyvalue = keyvaluelst[0];
                             data.HighBidOfDay  = keyvalue[1];
                             // 安値取得
-                            keyvalue = keyvaluelst[records + 1];
+                            keyvalue = keyvaluelst[1];
                             data.LowBidOfDay   = keyvalue[1];
                             // 終値取得
-                            keyvalue = keyvaluelst[records + 2];
+                            keyvalue = keyvaluelst[2];
                             data.EndBidOfDay   = keyvalue[1];
                         }
                     }

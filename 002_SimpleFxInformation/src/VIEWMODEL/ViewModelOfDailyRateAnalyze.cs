@@ -299,13 +299,9 @@ namespace SimpleFxInformation.VIEWMODEL
             OnPropertyChanged("LowOfS0");
             OnPropertyChanged("MiddleOfS0");
             OnPropertyChanged("HighOfS0");
-            // HighOfR0 is raised more than once in this list; extra notifications only make
-            // bindings read the value again.
-            OnPropertyChanged("HighOfR0");
             OnPropertyChanged("LowOfS1");
             OnPropertyChanged("MiddleOfS1");
             OnPropertyChanged("HighOfS1");
-            OnPropertyChanged("HighOfR0");
             OnPropertyChanged("LowOfS2");
             OnPropertyChanged("MiddleOfS2");
             OnPropertyChanged("HighOfS2");
