@@ -550,17 +550,15 @@ namespace MyClassLibrary.XML
                 if (mXElement != null)
                 {
                     ArrayList alKeyList = new ArrayList();
-                    ArrayList alEdit = null;
                     ArrayList alKeep = null;
 
                     // ROOTTIARGET
                     foreach (XElement xE in mXElement.Elements())
                     {
-                        // The path buffers restart for each top element, while rows from every top
+                        // The path buffer restarts for each top element, while rows from every top
                         // element collect in one list.
-                        alEdit = new ArrayList();
                         alKeep = new ArrayList();
-                        GetKeyAndData(xE, ref alKeyList, ref alEdit, ref alKeep);
+                        GetKeyAndData(xE, ref alKeyList, ref alKeep);
                     }
 
                     alReturn = alKeyList;
@@ -579,13 +577,11 @@ namespace MyClassLibrary.XML
         /// </summary>
         /// <param name="xTirget">TIRGETXML</param>
         /// <param name="alResult">RESULT</param>
-        /// <param name="alEdit">EDITER</param>
         /// <param name="alKeep">KEEPER</param>
-        private void GetKeyAndData(XElement xTirget, ref ArrayList alResult, ref ArrayList alEdit, ref ArrayList alKeep)
+        private void GetKeyAndData(XElement xTirget, ref ArrayList alResult, ref ArrayList alKeep)
         {
             // alKeep holds the path of the current element: a level is added on entering an
-            // element with children and taken off on leaving it. ref is needed because alEdit is
-            // reassigned below.
+            // element with children and taken off on leaving it.
             try
             {
                 if (xTirget.Elements().Any())
@@ -594,7 +590,7 @@ namespace MyClassLibrary.XML
 
                     foreach (XElement x in xTirget.Elements())
                     {
-                        GetKeyAndData(x, ref alResult, ref alEdit, ref alKeep);
+                        GetKeyAndData(x, ref alResult, ref alKeep);
                     }
 
                     alKeep.RemoveAt(alKeep.Count - 1);
@@ -603,7 +599,7 @@ namespace MyClassLibrary.XML
                 {
                     // Each row starts as a new copy of the ancestor path, so the rows already in
                     // alResult stay unchanged.
-                    alEdit = new ArrayList(alKeep);
+                    ArrayList alEdit = new ArrayList(alKeep);
 
                     // The leaf name and value always close the row, so every row ends with exactly
                     // two entries after the path.
