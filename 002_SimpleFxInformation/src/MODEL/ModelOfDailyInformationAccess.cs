@@ -56,7 +56,6 @@ namespace SimpleFxInformation.MODEL
         public bool CreateInitialList()
         {
             // XMLから為替データを取得してModelに変換してリスト作成
-            bool isSucccess = false;
             // Both lists are filled by GetAll through ref; only selectlist is read here.
             List<List<string>> lstkeywords = new List<List<string>>();
             List<DataContainer> selectlist = new List<DataContainer>();
@@ -65,7 +64,6 @@ namespace SimpleFxInformation.MODEL
             // GetAll answers false only when the file holds no record, which gives an empty list; a
             // real failure throws.
             this.mXml.GetAll(ref lstkeywords, ref selectlist);
-            isSucccess = true;
             // 画面表示用データ
             this.CurrencyRateList = new ObservableCollection<ModelOfDailyInformation>();
 
@@ -85,7 +83,7 @@ namespace SimpleFxInformation.MODEL
 
                 this.CurrencyRateList.Add(model);
             }
-            return isSucccess;
+            return true;
         }
 
         /// <summary>
