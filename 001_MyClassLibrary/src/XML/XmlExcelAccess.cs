@@ -374,8 +374,8 @@ namespace MyClassLibrary.XML
                     // Index 0 is a default format with no attributes. Every cell written below
                     // refers to a format after it.
                     wbStylesPart.Stylesheet.CellFormats.AppendChild(new CellFormat());
-                    wbStylesPart.Stylesheet.CellFormats.Count = (UInt32Value)
-                        (UInt32)wbStylesPart.Stylesheet.CellFormats.Count();
+                    wbStylesPart.Stylesheet.CellFormats.Count =
+                        (uint)wbStylesPart.Stylesheet.CellFormats.Count();
 
                     // https://docs.microsoft.com/ja-jp/office/open-xml/how-to-apply-cell-formatting-to-data-using-the-sdk
                     // ワークシート内のすべてのセルを回り、外観を作成する
@@ -435,16 +435,16 @@ namespace MyClassLibrary.XML
                             CellFormat header1 = new CellFormat()
                             {
                                 FormatId = 0,
-                                FontId = (UInt32Value)((uint)wbStylesPart.Stylesheet.Fonts.Count - 1),
+                                FontId = (uint)wbStylesPart.Stylesheet.Fonts.Count - 1,
                                 ApplyFont = DocumentFormat.OpenXml.BooleanValue.FromBoolean(true),
                                 BorderId = 1,
                                 ApplyBorder = DocumentFormat.OpenXml.BooleanValue.FromBoolean(true),
-                                FillId = (UInt32Value)(uint)backcolorIndex,
+                                FillId = (uint)backcolorIndex,
                                 ApplyFill = DocumentFormat.OpenXml.BooleanValue.FromBoolean(true),
                             };
                             wbStylesPart.Stylesheet.CellFormats.AppendChild(header1);
-                            wbStylesPart.Stylesheet.CellFormats.Count = (UInt32Value)
-                                (UInt32)wbStylesPart.Stylesheet.CellFormats.Count();
+                            wbStylesPart.Stylesheet.CellFormats.Count =
+                                (uint)wbStylesPart.Stylesheet.CellFormats.Count();
 
                             currentCell.StyleIndex = UInt32Value.FromUInt32(styleIndex);
                         }
