@@ -158,19 +158,14 @@ namespace SimpleFxInformation.MODEL
                     // value and element 0 its tag.
                     if(keyvaluelst.Count() == 3)  // 必須件数3件
                     {
-                        string[] keyvalue;
-
                         // 高値取得
-                        keyvalue = keyvaluelst[0];
                         // Each setter validates and, once all fields are valid, runs the pivot
                         // analysis, so loading a row also computes its levels.
-                        model.HighBidOfDay  = keyvalue[1];
+                        model.HighBidOfDay  = keyvaluelst[0][1];
                         // 安値取得
-                        keyvalue = keyvaluelst[1];
-                        model.LowBidOfDay   = keyvalue[1];
+                        model.LowBidOfDay   = keyvaluelst[1][1];
                         // 終値取得
-                        keyvalue = keyvaluelst[2];
-                        model.EndBidOfDay   = keyvalue[1];
+                        model.EndBidOfDay   = keyvaluelst[2][1];
                     }
                 }
             }

@@ -94,17 +94,12 @@ namespace SimpleFxInformation.MODEL
                         // written in CreateSaveData.
                         if (keyvaluelst.Count() == 3)  // 必須件数3件
                         {
-                            string[] keyvalue;
-
                             // 高値取得
-                            keyvalue = keyvaluelst[0];
-                            data.HighBidOfDay  = keyvalue[1];
+                            data.HighBidOfDay  = keyvaluelst[0][1];
                             // 安値取得
-                            keyvalue = keyvaluelst[1];
-                            data.LowBidOfDay   = keyvalue[1];
+                            data.LowBidOfDay   = keyvaluelst[1][1];
                             // 終値取得
-                            keyvalue = keyvaluelst[2];
-                            data.EndBidOfDay   = keyvalue[1];
+                            data.EndBidOfDay   = keyvaluelst[2][1];
                         }
                     }
                 }
@@ -237,8 +232,7 @@ namespace SimpleFxInformation.MODEL
         /// </summary>
         public ModelOfDailyRate Initialize()
         {
-            ModelOfDailyRate data = new ModelOfDailyRate();
-            return data;
+            return new ModelOfDailyRate();
         }
         #endregion
     }
